@@ -1,0 +1,235 @@
+using System;
+
+using ELTERIX.Engine.Core;
+using ELTERIX.Engine.Graphics;
+using ELTERIX.Engine.Effects;
+using ELTERIX.Engine.Effects.EffectLib.SceneGraph;
+using ELTERIX.Engine.Mathlib;
+using ELTERIX.Engine.Graphics.Shading;
+
+
+namespace ELTERIX.Engine.Effects.EffectLib {
+    /// <summary>
+    /// TV set, figure and screen inside three nested rings, with a particle emitter around them.
+    /// </summary>
+    public class TvScene2 : DeferredRender {
+        private SphereEmitter emitterNode;
+
+         public override void Load() {
+            base.Load();
+
+            // Only one light is added to this scene, matching this define.
+            Kernel.ShaderManager.Define("MaxLights", 1);
+
+            SceneHelper root = this.CreateHelper("root");
+            root.Scale.Constans = new Vector3(0.1f, 0.1f, 0.1f);
+
+            this.SetRootNode(root);
+
+            // add camera
+            Camera camera = this.CreateCamera("thefuckingblackmetalcamera");
+            
+            // The camera has no position key before 13000; it moves from the first key to the
+            // second between 13000 and 20000.
+            camera.Position.AddKey(13000f, new Vector3(0f, 0.057f, -0.37f));
+            camera.Position.AddKey(20000f, new Vector3(1f, 1f, 1.5f));
+
+            camera.Target.AddKey(0f, new Vector3(0f, 0.057f, -1f));
+        
+   
+
+            // create light node
+            Light light = this.CreateLight("light1");
+            light.Type = Light.LightType.DIRECTIONAL;
+            light.Diffuse = Color.White;
+            light.Specular = new Color(0.6f, 0.6f, 0.6f, 0.6f);
+
+            light.Position.Constans = new Vector3(10f, 10f, 10f);
+            this.FindNode("root").AddChild(light);
+
+            // create object node
+            SceneObject tv = this.CreateObject("tv");
+            // The tv, figure and screen share scale 0.53 and position (0,0,-5) so their meshes
+            // line up; change them together.
+            tv.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            tv.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
+
+            tv.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/tv.obj");
+            tv.Mesh.DrawNormals = false; 
+            
+          
+        
+           
+            Material material = this.CreateMaterial();
+            material.Specular = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+            material.Ambient = new Color(0.08f, 0.08f, 0.08f, 1.0f);
+            material.Shininess = 20.0f;
+            material.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/tv_diffuse.png"));
+            material.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/texture_mapping.shader");
+            tv.Material = material;
+            
+
+            this.FindNode("root").AddChild(tv);
+
+
+            // create object node
+            SceneObject figure = this.CreateObject("figure");
+            figure.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            figure.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
+
+            figure.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/figure.obj");
+            figure.Mesh.DrawNormals = false;
+
+
+
+            Material material6 = this.CreateMaterial();
+            material6.Specular = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+            material6.Ambient = new Color(0.08f, 0.08f, 0.08f, 1.0f);
+            material6.Shininess = 20.0f;
+            material6.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/figure_diffuse.png"));
+            material6.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/figure_normal.png"));
+            material6.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/relief_mapping.shader");
+            figure.Material = material6;
+
+
+            this.FindNode("root").AddChild(figure);
+
+
+            // create object node
+            SceneObject tvscreen = this.CreateObject("screen");
+            tvscreen.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            tvscreen.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
+
+            tvscreen.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/screen.obj");
+            tvscreen.Mesh.DrawNormals = false;
+
+
+
+            Material material2 = this.CreateMaterial();
+            material2.Specular = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+            material2.Ambient = new Color(0.08f, 0.08f, 0.08f, 1.0f);
+            material2.Shininess = 20.0f;
+            // This texture comes from a "virtual/" resource path rather than an image file.
+            material2.Textures.Add((Texture)Kernel.ResourceManager.Get("virtual/textures/scene1"));
+            material2.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/texture_mapping.shader");
+            tvscreen.Material = material2;
+
+
+            this.FindNode("root").AddChild(tvscreen);
+
+
+
+
+            // create object node
+            SceneObject ring1 = this.CreateObject("ring1");
+            // Ring scales of 0.7, 0.8 and 0.9 keep the rings nested without overlapping, all
+            // centred on the same point.
+            ring1.Scale.Constans = new Vector3(0.7f, 0.7f, 0.7f);
+            ring1.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
+
+            ring1.Rotation.AddKey(0f, new Vector3(0f, 0f, 0f));
+            // Each ring turns 1000 about a different axis over 19000 (ring1 Z, ring2 X, ring3 Y),
+            // so they spin independently.
+            ring1.Rotation.AddKey(19000f, new Vector3(0f, 0f, 1000f));
+
+ 
+            // All three rings load the same mesh path, but each gets its own material instance.
+            ring1.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/ring.obj");
+        
+            Material material3 = this.CreateMaterial();
+            material3.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
+            material3.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
+            material3.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
+            ring1.Material = material3;
+            
+
+            this.FindNode("root").AddChild(ring1);
+
+            // create object node
+            SceneObject ring2 = this.CreateObject("ring2");
+            ring2.Scale.Constans = new Vector3(0.8f, 0.8f, 0.8f);
+            ring2.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
+
+            ring2.Rotation.AddKey(0f, new Vector3(0f, 0f, 0f));
+            ring2.Rotation.AddKey(19000f, new Vector3(1000f, 0f, 0f));
+
+          
+            ring2.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/ring.obj");
+
+            Material material4 = this.CreateMaterial();
+            material4.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
+            material4.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
+            material4.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
+            ring2.Material = material4;
+
+
+            this.FindNode("root").AddChild(ring2);
+
+
+            // create object node
+            SceneObject ring3 = this.CreateObject("ring3");
+            ring3.Scale.Constans = new Vector3(0.9f, 0.9f, 0.9f);
+            ring3.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
+
+
+            ring3.Rotation.AddKey(0f, new Vector3(0f, 0f, 0f));
+            ring3.Rotation.AddKey(19000f, new Vector3(0f, 1000f, 0f));
+
+  
+            ring3.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/ring.obj");
+
+            Material material5 = this.CreateMaterial();
+            material5.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
+            material5.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
+            material5.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
+            ring3.Material = material5;
+
+
+            this.FindNode("root").AddChild(ring3);
+
+
+
+            // create particle emitter
+            emitterNode = this.CreateSphereEmitter("emitter01", 300);
+            // Scale 3.53 is multiplied by the root's 0.1, so the emitter sphere is much larger
+            // than the rings.
+            emitterNode.Scale.Constans = new Vector3(3.53f, 3.53f, 3.53f);
+            emitterNode.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
+
+            emitterNode.EmissionRate = 50.0f;
+            emitterNode.TimeToLive = 10.0f;
+            emitterNode.ColorStart = new Color(1.0f, 1.0f, 1.0f, 0.8f);
+            emitterNode.ColorEnd = new Color(1.0f, 1.0f, 1.0f, 0.3f);
+
+            emitterNode.MinTheta = 0.0f;
+            emitterNode.MaxTheta = 360.0f;
+            // Phi is limited to 180..270 and theta covers the full 360, so particles leave from
+            // only part of the sphere.
+            emitterNode.MinPhi = 180.0f;
+            emitterNode.MaxPhi = 270.0f;
+
+            emitterNode.Speed = 0.03f;
+            emitterNode.Size = 0.01f;
+
+
+
+            // Standard alpha blending: each particle's alpha weights it over what is already
+            // drawn.
+            Material material1 = this.CreateMaterial();
+            material1.BlendSrcMode = SrcBlendMode.SRC_ALPHA;
+            material1.BlendDstMode = DstBlendMode.ONE_MINUS_SRC_ALPHA;
+            material1.ZBuffer = true;
+            material1.ZWrite = true;
+            material1.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/particle.png"));
+            material1.Shader = (Shader)Kernel.ResourceManager.Get("shaders/simple_particle.shader");
+            emitterNode.Material = material1;
+           
+
+            this.FindNode("root").AddChild(emitterNode); 
+        }
+
+     
+
+
+    }
+}
