@@ -6,7 +6,6 @@ namespace Demo
 	using ELTERIX.Engine.Effects.EffectLib;
 	using ELTERIX.Engine.Mathlib;
 	using ELTERIX.Engine.Graphics;
-	using ELTERIX.Engine.Objects;
 
 	/// <summary>
 	/// Sets up the whole demo timeline. Each AddEffect call takes an effect, a layer number, then a

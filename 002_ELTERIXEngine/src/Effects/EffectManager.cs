@@ -140,9 +140,10 @@ namespace ELTERIX.Engine.Effects
         {
             if (!animStarted)
             {
-                // The timer starts on the first frame, not at load, so load time does not eat into
-                // the timeline.
+                // The timer and the music start on the first frame, not at load, so load time does
+                // not eat into the timeline.
                 timer.Start();
+                Kernel.MusicPlayer.Play();
                 animStarted = true;
             }
 

@@ -9,11 +9,9 @@ namespace ELTERIX.Engine.Mathlib
         private float frequency = 1.0f;
         private float amplitude = 1.0f;
 
-        /// <summary>
-        /// pOperation is not stored by this class.
-        /// </summary>
         public ModifierSinus(Operation pOperation, float pOffset, float pFrequency, float pAmplitude)
         {
+            Op = pOperation;
             offset = pOffset;
             frequency = pFrequency;
             amplitude = pAmplitude;

@@ -39,7 +39,7 @@ namespace ELTERIX.Engine.Resources
                resource = new ImportShader();
                break;
             case ".mesh":
-               resource = new ImportMesh();
+               resource = new ImportFXM();
                break;
             case ".fxm":
                resource = new ImportFXM();

@@ -102,6 +102,7 @@ namespace ELTERIX.Engine.Resources.Importer
             CalculateNormals();
             CalculateTangents();
             Flush();
+            base.Load();
             Kernel.Logger.Write(this, Logger.LogLevel.INFO, "Loaded mesh " + Path);
         }
     }

@@ -46,7 +46,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 
 				// evil light!
 				Light light = this.CreateLight("light1");
-				light.Type = Light.LightType.Spot;
+				light.Type = Light.LightType.SpotLight;
 				light.Diffuse = Color.White;
 				light.Position.Constans = new Vector3(10f, 10f, 10f);
 				// The light hangs under root, so its position is scaled along with the rest of the

@@ -32,7 +32,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // create light node
             Light light = this.CreateLight("light1");
-            light.Type = Light.LightType.POINT;
+            light.Type = Light.LightType.Point;
             light.Diffuse = Color.White;
 
             light.Position.Constans = new Vector3(0f, 0f, 10f);
@@ -48,7 +48,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             // One ModifierFFT instance is shared by all three axes, so the scale stays uniform
             // while it pulses.
             pollen.Scale.X.Modifier = pollen.Scale.Y.Modifier = pollen.Scale.Z.Modifier = 
-                new ModifierFFT(Modifier.Operation.MULTIPLY, 5, 15.0f, 0.5f);  
+                new ModifierFFT(Modifier.Operation.Modulation, 5, 15.0f, 0.5f);  
 
             pollen.Position.AddKey(0f, new Vector3(0f, 0f, -30f));
             pollen.Rotation.AddKey(0f, new Vector3(0f, 0f, 0f));

@@ -84,7 +84,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
                 // The shader uses the uniform "coord" to pick which credit line of the texture is
                 // shown.
                 shader.setUniform1i("coord", coord);
-                BaseObject.CenteredRect(texture, true, 0.5f, 0.5f, 0.7f, 0.14f, 0.0f, new Color(1.0f, 1.0f, 1.0f, alpha.Evaluate(pTime)), SrcBlendMode.SRC_ALPHA, DstBlendMode.ONE_MINUS_SRC_ALPHA);
+                BaseObject.CenteredRect(texture, true, 0.5f, 0.5f, 0.7f, 0.14f, 0.0f, new Color(1.0f, 1.0f, 1.0f, alpha.Evaluate(pTime)), SrcBlendMode.SrcAlpha, DstBlendMode.OneMinusSrcAlpha);
                 shader.Unbind();
     
         }

@@ -1,4 +1,4 @@
-using ELTERIX.Engine.Core.Kernel;
+using ELTERIX.Engine.Core;
 using ELTERIX.Engine.Mathlib;
 using ELTERIX.Engine.Graphics.Shading;
 using ELTERIX.Engine.Graphics.Texturing;
@@ -86,7 +86,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             fft.AddFlatKey(0f, 0f);
             // The flat zero key is there only so the FFT modifier has a base to act on; the
             // evaluated value tracks the music's low band.
-            fft.Modifier = new ModifierFFT(Modifier.Operation.LINEAR, 5, 20, 1);
+            fft.Modifier = new ModifierFFT(Modifier.Operation.Add, 5, 20, 1);
         }
 
         public override void Release()
@@ -188,7 +188,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 
             // Overlay size scales linearly with bass: at bass 2 it is 0.476695 by 0.7; at bass 0
             // it vanishes.
-            BaseObject.CenteredRect(overlay, false, 0.23835f, 0.62f, 0.476695f*bass*0.5f, 0.7f*bass*0.5f, 0, new Color(), SrcBlendMode.SRC_ALPHA, DstBlendMode.ONE_MINUS_SRC_ALPHA);
+            BaseObject.CenteredRect(overlay, false, 0.23835f, 0.62f, 0.476695f*bass*0.5f, 0.7f*bass*0.5f, 0, new Color(), SrcBlendMode.SrcAlpha, DstBlendMode.OneMinusSrcAlpha);
         }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 
 using ELTERIX.Engine.Mathlib;
-using ELTERIX.Engine.Core.Kernel;
+using ELTERIX.Engine.Core;
 using ELTERIX.Engine.Graphics;
 using ELTERIX.Engine.Graphics.Shading;
 using ELTERIX.Engine.Graphics.Texturing;
@@ -23,7 +23,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             base.Load();
             // Defined right after base.Load() and before any shader is fetched below, so the
             // shaders loaded in this method see a one-light limit.
-            ShaderManager.Define("MaxLights", 1);
+            Kernel.ShaderManager.Define("MaxLights", 1);
 
             SceneHelper root = CreateHelper("root");
 			// Every child inherits this tenth scale, so the 0.53 tv scale ends up at 0.053 in
@@ -169,8 +169,8 @@ namespace ELTERIX.Engine.Effects.EffectLib
 			m.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/particle.png"));
 			// Alpha blending with z-writes on makes the result depend on draw order; particles
 			// behind ones already drawn get depth-rejected.
-			m.BlendSrcMode = SrcBlendMode.SRC_ALPHA;
-            m.BlendDstMode = DstBlendMode.ONE_MINUS_SRC_ALPHA;
+			m.BlendSrcMode = SrcBlendMode.SrcAlpha;
+            m.BlendDstMode = DstBlendMode.OneMinusSrcAlpha;
 			m.ZBuffer = true;
 			m.ZWrite = true;
 			m.Shader = (Shader)Kernel.ResourceManager.Get("shaders/simple_particle.shader");

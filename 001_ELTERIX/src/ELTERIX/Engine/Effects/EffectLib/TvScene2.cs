@@ -40,7 +40,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // create light node
             Light light = this.CreateLight("light1");
-            light.Type = Light.LightType.DIRECTIONAL;
+            light.Type = Light.LightType.Directional;
             light.Diffuse = Color.White;
             light.Specular = new Color(0.6f, 0.6f, 0.6f, 0.6f);
 
@@ -216,8 +216,8 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             // Standard alpha blending: each particle's alpha weights it over what is already
             // drawn.
             Material material1 = this.CreateMaterial();
-            material1.BlendSrcMode = SrcBlendMode.SRC_ALPHA;
-            material1.BlendDstMode = DstBlendMode.ONE_MINUS_SRC_ALPHA;
+            material1.BlendSrcMode = SrcBlendMode.SrcAlpha;
+            material1.BlendDstMode = DstBlendMode.OneMinusSrcAlpha;
             material1.ZBuffer = true;
             material1.ZWrite = true;
             material1.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/particle.png"));
