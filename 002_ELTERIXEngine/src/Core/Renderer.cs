@@ -39,6 +39,8 @@ namespace ELTERIX.Engine.Core
             Glut.glutInitWindowSize(width, height);
             window = Glut.glutCreateWindow("ELTERIX");
             Glut.glutDisplayFunc(display);
+            // Point sprites get texture coordinates across the point, for the particle shader.
+            Gl.glTexEnvi(Gl.GL_POINT_SPRITE_ARB, Gl.GL_COORD_REPLACE_ARB, Gl.GL_TRUE);
             SetDefaultViewport();
         }
 
