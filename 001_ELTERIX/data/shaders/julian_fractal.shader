@@ -16,11 +16,12 @@ if(dot(z,z)>threshold)break;}
 float l=length(z);
 return 0.5*l*log(l)/length(d);}
 void main(){
-vec3 d=normalize(r),p=eye;
+vec3 f=dot(eye,eye)>0.0?normalize(-eye):vec3(0.0,0.0,-1.0),s=normalize(cross(f,vec3(0.0,1.0,0.0)));
+vec3 d=normalize(r.x*s+r.y*cross(s,f)-r.z*f),p=eye;
 float b=dot(p,d),h=b*b-dot(p,p)+radius_2;
 gl_FragColor=vec4(0.0,0.0,0.0,1.0);
 if(h<0.0)return;
-p+=d*max(-b-sqrt(h),0.0);
+p+=d*max(-b-sqrt(h),epsilon);
 for(int i=0;i<128;i++){
 float e=de(p);
 if(e<epsilon){
