@@ -32,7 +32,6 @@ namespace ELTERIX.Engine.Core
             if (!glutStarted)
             {
                 Glut.glutInit();
-                Glut.glutSetOption(Glut.GLUT_ACTION_ON_WINDOW_CLOSE, Glut.GLUT_ACTION_CONTINUE_EXECUTION);
                 glutStarted = true;
             }
             Glut.glutInitDisplayMode(Glut.GLUT_DOUBLE | Glut.GLUT_RGBA | Glut.GLUT_DEPTH);

@@ -18,16 +18,18 @@ namespace ELTERIX.Engine.Resources.Importer
             int shader = Gl.glCreateShader(type);
             Gl.glShaderSource(shader, 1, new string[] { Kernel.ShaderManager.Defines + source }, null);
             Gl.glCompileShader(shader);
-            int status;
+            int status, length;
+            StringBuilder log = new StringBuilder(4096);
             Gl.glGetShaderiv(shader, Gl.GL_COMPILE_STATUS, out status);
-            if (status == 0)
-            {
-                StringBuilder log = new StringBuilder(4096);
-                int length;
-                Gl.glGetShaderInfoLog(shader, log.Capacity, out length, log);
-                throw new ELTERIXShaderException(Path + ": " + log);
-            }
+            Gl.glGetShaderInfoLog(shader, log.Capacity, out length, log);
+            Check(status, log);
             return shader;
+        }
+
+        private void Check(int status, StringBuilder log)
+        {
+            if (status == 0)
+                throw new ELTERIXShaderException(Path + ": " + log);
         }
 
         public override void Load()
@@ -39,15 +41,11 @@ namespace ELTERIX.Engine.Resources.Importer
             Gl.glAttachShader(program, Compile(Gl.GL_VERTEX_SHADER, parts[0]));
             Gl.glAttachShader(program, Compile(Gl.GL_FRAGMENT_SHADER, parts[1]));
             Gl.glLinkProgram(program);
-            int status;
+            int status, length;
+            StringBuilder log = new StringBuilder(4096);
             Gl.glGetProgramiv(program, Gl.GL_LINK_STATUS, out status);
-            if (status == 0)
-            {
-                StringBuilder log = new StringBuilder(4096);
-                int length;
-                Gl.glGetProgramInfoLog(program, log.Capacity, out length, log);
-                throw new ELTERIXShaderException(Path + ": " + log);
-            }
+            Gl.glGetProgramInfoLog(program, log.Capacity, out length, log);
+            Check(status, log);
             base.Load();
         }
     }

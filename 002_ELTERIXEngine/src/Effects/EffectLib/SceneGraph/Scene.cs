@@ -113,23 +113,23 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         /// </summary>
         public void RenderObjects()
         {
-            foreach (SceneObject obj in objectList)
-            {
-                if (!UnderRoot(obj))
-                    continue;
-                Gl.glPushMatrix();
-                obj.Render();
-                Gl.glPopMatrix();
-            }
+            DrawObjects(false);
         }
         public void RenderShadows()
+        {
+            DrawObjects(true);
+        }
+        private void DrawObjects(bool shadow)
         {
             foreach (SceneObject obj in objectList)
             {
                 if (!UnderRoot(obj))
                     continue;
                 Gl.glPushMatrix();
-                obj.RenderShadow();
+                if (shadow)
+                    obj.RenderShadow();
+                else
+                    obj.Render();
                 Gl.glPopMatrix();
             }
         }
