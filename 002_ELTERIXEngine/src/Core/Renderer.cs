@@ -66,7 +66,7 @@ namespace ELTERIX.Engine.Core
                 SwapBuffers();
         }
 
-        public void SwapBuffers()
+        private void SwapBuffers()
         {
             Glut.glutSwapBuffers();
             Glut.glutMainLoopEvent();

@@ -39,11 +39,6 @@ namespace ELTERIX.Engine.Graphics
             set { drawNormals = value; }
         }
 
-        private static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
         /// <summary>
         /// One normal per face; each vertex takes the normal of its face.
         /// </summary>
@@ -55,7 +50,7 @@ namespace ELTERIX.Engine.Graphics
                 vertexNormals.Add(new Vector3());
             for (int i = 0; i + 2 < faces.Count; i += 3)
             {
-                Vector3 n = Cross(vertices[(int)faces[i + 1]] - vertices[(int)faces[i]], vertices[(int)faces[i + 2]] - vertices[(int)faces[i]]);
+                Vector3 n = Vector3.Cross(vertices[(int)faces[i + 1]] - vertices[(int)faces[i]], vertices[(int)faces[i + 2]] - vertices[(int)faces[i]]);
                 n.Normalize();
                 faceNormals.Add(n);
                 for (int j = 0; j < 3; j++)

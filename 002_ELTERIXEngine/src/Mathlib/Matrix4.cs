@@ -119,17 +119,13 @@ namespace ELTERIX.Engine.Mathlib
         {
             Vector3 f = pTarget - pEye;
             f.Normalize();
-            Vector3 s = Cross(f, pUp);
+            Vector3 s = Vector3.Cross(f, pUp);
             s.Normalize();
-            Vector3 u = Cross(s, f);
+            Vector3 u = Vector3.Cross(s, f);
             return new Matrix4(s.x, s.y, s.z, -Dot(s, pEye),
                                u.x, u.y, u.z, -Dot(u, pEye),
                                -f.x, -f.y, -f.z, Dot(f, pEye),
                                0, 0, 0, 1);
-        }
-        static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
         static float Dot(Vector3 a, Vector3 b)
         {

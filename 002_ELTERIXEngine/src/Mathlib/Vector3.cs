@@ -54,6 +54,10 @@ namespace ELTERIX.Engine.Mathlib
         {
             dest[0] = x; dest[1] = y; dest[2] = z;
         }
+        internal static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        }
         public static Vector3 operator +(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
