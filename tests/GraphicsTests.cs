@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using ELTERIX.Engine.Core;
 using ELTERIX.Engine.Graphics;
@@ -34,6 +35,21 @@ namespace ELTERIX.Tests
                 Assert.Same(outer, targets.Active);
                 Assert.Equal(1f, GLThread.Pixel(32, 32)[1]);
                 targets.Active = null;
+            });
+        }
+
+        [Fact]
+        public void ImageFileShowsItsTopHalfAtTheTopOfTheWindow()
+        {
+            GLThread.Run(() =>
+            {
+                // halves.png: the top half red, the bottom half blue.
+                Kernel.Vfs.AddToSearchPath(AppDomain.CurrentDomain.BaseDirectory);
+                Texture image = (Texture)Kernel.ResourceManager.Get("data/halves.png");
+                BaseObject.CenteredRect(image, false, 0.5f, 0.5f, 1, 1, 0, new Color(1, 1, 1, 1), SrcBlendMode.Zero, DstBlendMode.Zero);
+                float[] top = GLThread.Pixel(320, 400), bottom = GLThread.Pixel(320, 80);
+                Assert.Equal(new[] { 1f, 0f }, new[] { top[0], top[2] });
+                Assert.Equal(new[] { 0f, 1f }, new[] { bottom[0], bottom[2] });
             });
         }
     }

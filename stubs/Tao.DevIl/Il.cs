@@ -14,9 +14,23 @@ namespace Tao.DevIl
         public const int IL_IMAGE_HEIGHT = 0x0DE5;
         public const int IL_IMAGE_BPP = 0x0DE8;
         public const int IL_IMAGE_FORMAT = 0x0DEA;
+        public const int IL_ORIGIN_SET = 0x0600;
+        public const int IL_ORIGIN_LOWER_LEFT = 0x0601;
 
         [DllImport(DLL)]
         public static extern void ilInit();
+
+        [DllImport(DLL)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static extern bool ilEnable(int mode);
+
+        [DllImport(DLL)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static extern bool ilDisable(int mode);
+
+        [DllImport(DLL)]
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static extern bool ilOriginFunc(int mode);
 
         [DllImport(DLL)]
         public static extern void ilGenImages(int num, out int images);

@@ -12,7 +12,8 @@ namespace ELTERIX.Engine.Resources.Importer
     public class ImportTexture2d : Texture2d
     {
         /// <summary>
-        /// Decodes the file into a new bound DevIL image and returns its name; the caller deletes it.
+        /// Decodes the file into a new bound DevIL image, bottom row first as OpenGL takes it, and
+        /// returns its name; the caller deletes it.
         /// </summary>
         internal static int LoadImage(string path)
         {
@@ -20,7 +21,11 @@ namespace ELTERIX.Engine.Resources.Importer
             int image;
             Il.ilGenImages(1, out image);
             Il.ilBindImage(image);
-            if (!Il.ilLoadL(Il.ilTypeFromExt(path), bytes, bytes.Length))
+            Il.ilEnable(Il.IL_ORIGIN_SET);
+            Il.ilOriginFunc(Il.IL_ORIGIN_LOWER_LEFT);
+            bool decoded = Il.ilLoadL(Il.ilTypeFromExt(path), bytes, bytes.Length);
+            Il.ilDisable(Il.IL_ORIGIN_SET);
+            if (!decoded)
                 throw new ELTERIXException("Can't decode image " + path);
             Gl.glPixelStorei(Gl.GL_UNPACK_ALIGNMENT, 1);
             return image;
