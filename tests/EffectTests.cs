@@ -82,6 +82,23 @@ namespace ELTERIX.Tests
         }
 
         [Fact]
+        public void SecondJuliaShotWithItsEyeAtTheCentreShowsTheSet()
+        {
+            GLThread.Run(() =>
+            {
+                QuaternionJuliaFractal2 julia = new QuaternionJuliaFractal2();
+                julia.Eye.Z = 0;
+                julia.Load();
+                foreach (int time in new[] { 0, 4000, 8000, 12000 })
+                {
+                    julia.Render(time);
+                    float[] pixels = Window();
+                    Assert.True(Enumerable.Range(0, pixels.Length / 3).Select(i => pixels[3 * i]).Distinct().Count() > 1, "at " + time);
+                }
+            });
+        }
+
+        [Fact]
         public void SceneBuiltThroughItsCreateMethodsDrawsItsLitObject()
         {
             GLThread.Run(() =>

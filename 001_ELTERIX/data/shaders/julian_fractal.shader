@@ -21,7 +21,7 @@ vec3 d=normalize(r.x*s+r.y*cross(s,f)-r.z*f),p=eye;
 float b=dot(p,d),h=b*b-dot(p,p)+radius_2;
 gl_FragColor=vec4(0.0,0.0,0.0,1.0);
 if(h<0.0)return;
-p+=d*max(-b-sqrt(h),epsilon);
+p+=d*(-b-sqrt(h));
 for(int i=0;i<128;i++){
 float e=de(p);
 if(e<epsilon){
