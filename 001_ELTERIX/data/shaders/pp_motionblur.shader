@@ -1,4 +1,17 @@
-void main(){gl_Position=ftransform();gl_TexCoord[0]=gl_MultiTexCoord0;gl_FrontColor=gl_Color;}
+// Post effect: motion blur, the new frame mixed over the accumulated earlier frames.
+void main()
+{
+    gl_Position = ftransform();
+    gl_TexCoord[0] = gl_MultiTexCoord0;
+    gl_FrontColor = gl_Color;
+}
+
 //fragment
-uniform sampler2D colorMap,accumMap;
-void main(){vec2 u=gl_TexCoord[0].xy;gl_FragColor=vec4(mix(texture2D(accumMap,u).rgb,texture2D(colorMap,u).rgb,0.6),1.0);}
+uniform sampler2D colorMap;
+uniform sampler2D accumMap;
+
+void main()
+{
+    vec2 texCoord = gl_TexCoord[0].xy;
+    gl_FragColor = vec4(mix(texture2D(accumMap, texCoord).rgb, texture2D(colorMap, texCoord).rgb, 0.6), 1.0);
+}
