@@ -8,6 +8,7 @@ using ELTERIX.Engine.Effects.EffectLib;
 using ELTERIX.Engine.Effects.EffectLib.SceneGraph;
 using ELTERIX.Engine.Graphics;
 using ELTERIX.Engine.Graphics.Texturing;
+using ELTERIX.Engine.Mathlib;
 
 namespace ELTERIX.Tests
 {
@@ -110,16 +111,41 @@ namespace ELTERIX.Tests
                 Gl.glClear(Gl.GL_COLOR_BUFFER_BIT);
                 scene.Render(0);
                 Assert.Contains(Window(), v => v > 0.05f);
+
+                Light sun = new Light("sun");
+                sun.Type = Light.LightType.Directional;
+                sun.Position.Constans = new Vector3(10, 10, 10);
+                sun.Update(0);
+                Gl.glMatrixMode(Gl.GL_MODELVIEW);
+                Gl.glPushMatrix();
+                Gl.glLoadIdentity();
+                sun.SetActive();
+                Gl.glPopMatrix();
+                float[] position = new float[4];
+                Gl.glGetLightfv(Gl.GL_LIGHT0, Gl.GL_POSITION, position);
+                Assert.Equal(new[] { 10f, 10f, 10f, 0f }, position);
             });
         }
 
         [Fact]
         public void EmitterEmitsByItsRateAndItsParticlesExpire()
         {
+            FieldInfo activeField = typeof(ParticleEmitter).GetField("activeParticles", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (Vector3 direction in new[] { new Vector3(0, 0, 1), new Vector3(0, -1, 0) })
+            {
+                SphereEmitter beam = new SphereEmitter("b", 1);
+                beam.Direction = direction;
+                beam.Speed = 1;
+                beam.Update(1);
+                beam.Update(101);
+                Particle particle = (Particle)((IList)activeField.GetValue(beam))[0];
+                Assert.Equal(new[] { direction.x, direction.y, direction.z }, new[] { particle.Direction.x, particle.Direction.y, particle.Direction.z }, new Near());
+            }
+
             SphereEmitter emitter = new SphereEmitter("e", 100);
             emitter.EmissionRate = 10;
             emitter.TimeToLive = 1;
-            IList active = (IList)typeof(ParticleEmitter).GetField("activeParticles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(emitter);
+            IList active = (IList)activeField.GetValue(emitter);
             emitter.Update(1);
             emitter.Update(101);
             Assert.Equal(10, active.Count);

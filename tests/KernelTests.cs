@@ -15,8 +15,9 @@ namespace ELTERIX.Tests
         private class Recorder : Effect
         {
             private List<int> order;
+            public int Loads;
             public Recorder(List<int> pOrder) { order = pOrder; }
-            public override void Load() { }
+            public override void Load() { Loads++; }
             public override void PreRender() { }
             public override void Render(int pTime) { order.Add(Layer); }
             public override void Release() { }
@@ -59,9 +60,15 @@ namespace ELTERIX.Tests
             manager.AddEffect(new Recorder(order), 5, 0, 300);
             manager.AddEffect(new Recorder(order), 2, 0, 300);
             manager.AddEffect(new Recorder(order), 9, 100000, 200000);
+            manager.ProcessLoading();
+            manager.ProcessLoading();
+            manager.ProcessLoading();
+            // A lower layer added once the first effect is loaded.
+            manager.AddEffect(new Recorder(order), 1, 0, 300);
             while (manager.ProcessLoading() < 1) { }
-            Assert.Equal(2, manager.DoFrame());
-            Assert.Equal(new[] { 2, 5 }, order);
+            Assert.All(manager.All, effect => Assert.Equal(1, ((Recorder)effect).Loads));
+            Assert.Equal(3, manager.DoFrame());
+            Assert.Equal(new[] { 1, 2, 5 }, order);
             Thread.Sleep(400);
             Assert.Equal(0, manager.DoFrame());
         }

@@ -89,8 +89,7 @@ namespace ELTERIX.Engine.Effects
                     return 0.0f;
 
                 case 1:
-                    // The count is taken once here; effects added later still load, but progress
-                    // can then go above 1.
+                    // The count is taken here; AddEffect counts the effects added while loading.
                     toBeLoaded = effects.Count;
                     loaded = 0;
                     loadPhase = 2;
@@ -104,6 +103,9 @@ namespace ELTERIX.Engine.Effects
                         Kernel.Logger.Write(this, Logger.LogLevel.INFO, effects[loaded].ToString() + " is loaded.");
 
                         loaded++;
+                        // Effects added while loading were sorted among the unloaded ones only.
+                        if (loaded == toBeLoaded)
+                            effects.Sort(new EffectComparer());
                         // With 4 effects the calls return 0.25, 0.5, 0.75 and 1.
                         return (float)loaded / (float)toBeLoaded;
                     }
@@ -120,7 +122,8 @@ namespace ELTERIX.Engine.Effects
 
         /// <summary>
         /// Effects take the layer and time window from here; re-sorting keeps the list in layer
-        /// order after every add.
+        /// order after every add. While loading, only the effects not yet loaded are re-sorted and
+        /// counted, so the loaded ones keep their places before the load cursor.
         /// </summary>
         public void AddEffect(Effect pEffect, int pLayer, int pBegin, int pEnd)
         {
@@ -130,7 +133,13 @@ namespace ELTERIX.Engine.Effects
             pEffect.End = pEnd;
             pEffect.Layer = pLayer;
             effects.Add(pEffect);
-            effects.Sort(new EffectComparer());
+            int first = 0;
+            if (loadPhase == 2 && loaded < toBeLoaded)
+            {
+                first = loaded;
+                toBeLoaded++;
+            }
+            effects.Sort(first, effects.Count - first, new EffectComparer());
         }
 
         /// <summary>

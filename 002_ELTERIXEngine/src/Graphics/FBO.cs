@@ -15,6 +15,8 @@ namespace ELTERIX.Engine.Graphics
     {
         // FrameBufferObject ID
         private int fboID;
+        // Depth renderbuffer ID, 0 with a depth texture
+        private int depthBufferID;
         private int size = 0;
         
         // Multiple render targets
@@ -60,6 +62,7 @@ namespace ELTERIX.Engine.Graphics
             {
                 // Add a render buffer
                 Gl.glGenRenderbuffersEXT(1, tmp);
+                depthBufferID = tmp[0];
                 Gl.glBindRenderbufferEXT(Gl.GL_RENDERBUFFER_EXT, tmp[0]);
                 Gl.glRenderbufferStorageEXT(Gl.GL_RENDERBUFFER_EXT, Gl.GL_DEPTH_COMPONENT24_ARB, pSize, pSize);
                 Gl.glFramebufferRenderbufferEXT(Gl.GL_FRAMEBUFFER_EXT, Gl.GL_DEPTH_ATTACHMENT_EXT, Gl.GL_RENDERBUFFER_EXT, tmp[0]);
@@ -148,8 +151,13 @@ namespace ELTERIX.Engine.Graphics
             Gl.glClearColor(color.R, color.G, color.B, color.A);
             Gl.glClear(Gl.GL_COLOR_BUFFER_BIT | Gl.GL_DEPTH_BUFFER_BIT);
         }
+        /// <summary>
+        /// Deletes the framebuffer and its depth renderbuffer; the textures stay with their owners.
+        /// </summary>
         public void Release()
         {
+            Gl.glDeleteRenderbuffersEXT(1, ref depthBufferID);
+            Gl.glDeleteFramebuffersEXT(1, ref fboID);
         }
         /// <summary>
         /// Checks whichever framebuffer is currently bound. Any status other than complete throws.

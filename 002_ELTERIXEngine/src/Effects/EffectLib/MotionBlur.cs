@@ -9,14 +9,15 @@ using ELTERIX.Engine.Mathlib;
 namespace ELTERIX.Engine.Effects.EffectLib
 {
     /// <summary>
-    /// Blends the given texture with an accumulated frame in an off-screen buffer, then draws that
-    /// buffer to the screen.
+    /// Blends the given texture with the accumulated frame into the other of two off-screen buffers,
+    /// then draws that buffer to the screen.
     /// </summary>
     public class MotionBlur : Effect
     {
         private string texturePath = "";
         private Shader shader;
         private FBO accum;
+        private FBO previous;
 
         public string TexturePath
         {
@@ -30,6 +31,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             shader = (Shader)(object)Kernel.ResourceManager.Get
                             ("shaders/pp_motionblur.shader");
             accum = new FBO(new Texture2d(), null);
+            previous = new FBO(new Texture2d(), null);
         }
         public override void PreRender()
         { }
@@ -37,16 +39,21 @@ namespace ELTERIX.Engine.Effects.EffectLib
         public override void Release()
         {
             accum.Release();
+            previous.Release();
         }
 
         public override void Render(int pTime)
         {
+            // The buffers swap each frame, so the last frame's is sampled while this one's is drawn.
+            FBO last = accum;
+            accum = previous;
+            previous = last;
             // The previous render target is saved so Pop restores it after drawing into accum.
             Kernel.EffectManager.RenderTarget.Push();
             Kernel.EffectManager.RenderTarget.Active = accum;
             shader.Bind();
             // The accumulated buffer is sampled on unit 1 while the source texture uses unit 0.
-            accum.ColorMap[0].Bind(1);
+            previous.ColorMap[0].Bind(1);
             shader.setTextureSampler("colorMap", 0);
             shader.setTextureSampler("accumMap", 1);
             BaseObject.CenteredRect((Texture)(object)Kernel.ResourceManager.Get
@@ -54,7 +61,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
                             true, 0.5f, 0.5f, 1, 1, 0,
                             new Color(), SrcBlendMode.Zero,
                             DstBlendMode.Zero);
-            accum.ColorMap[0].Unbind(1);
+            previous.ColorMap[0].Unbind(1);
             shader.Unbind();
 
             Kernel.EffectManager.RenderTarget.Pop();

@@ -31,17 +31,17 @@ namespace ELTERIX.Engine.Resources.Importer
                 Il.ilBindImage(id);
 
                 // Read texture
-                if (Il.ilLoadL(Il.ilTypeFromExt(Path), bytes, bytes.Length) == true)
+                if (Il.ilLoadL(Il.ilTypeFromExt(lines[i]), bytes, bytes.Length) == true)
                 {
                     // Create opengl texture
                     Create(i, Il.ilGetInteger(Il.IL_IMAGE_WIDTH),
                         Il.ilGetInteger(Il.IL_IMAGE_HEIGHT),
                         Il.ilGetInteger(Il.IL_IMAGE_FORMAT),
                         Il.ilGetInteger(Il.IL_IMAGE_BPP), Il.ilGetData());
-                    
-                    // Cleanup
-                    Il.ilDeleteImages(1, ref id);
                 }
+
+                // Cleanup
+                Il.ilDeleteImages(1, ref id);
             }
             Unbind();
             base.Load();

@@ -85,7 +85,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         public void SetActive(int id)
         {
             // The position is the origin with w = 1, making it a positional light placed by the
-            // world matrix applied before it.
+            // world matrix applied before it; a directional light replaces it below.
             float[] tmp = { 0f, 0f, 0f, 1.0f };
             int light;
             float[] dir = tmp;
@@ -93,8 +93,15 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
             light = Gl.GL_LIGHT0 + id;
 
             // GL_POSITION is transformed by the current modelview, so the matrix must be
-            // multiplied before the position is set.
-            Gl.glMultMatrixf(worldMatrix.Data());
+            // multiplied before the position is set. A directional light shines from its world
+            // position towards the origin: that direction goes with w = 0 under the camera alone.
+            if (type == LightType.Directional)
+            {
+                (Vector3.Zero * worldMatrix).Data(dir);
+                dir[3] = 0;
+            }
+            else
+                Gl.glMultMatrixf(worldMatrix.Data());
             Gl.glEnable(light);
             Gl.glLightfv(light, Gl.GL_AMBIENT, ambient.Data());
             Gl.glLightfv(light, Gl.GL_DIFFUSE, diffuse.Data());

@@ -56,8 +56,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
                 // around it, and pins both ranges to that single direction.
                 value.Normalize();
                 minPhi = maxPhi = MathUtil.Acos(value.z);
-                minTheta = maxTheta = MathUtil.Acos(value.x /
-                                        MathUtil.Sin(minPhi));
+                minTheta = maxTheta = (float)Math.Atan2(value.y, value.x);
             }
         }
         /// <summary>
@@ -218,12 +217,12 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
                 Particle particle = activeParticles[i];
                 Gl.glColor4f(particle.Color.R, particle.Color.G,
                              particle.Color.B, particle.Color.A);
+                // Each particle's fixed random value goes to the shader through the texcoord.
+                Gl.glTexCoord1f(particle.Rand);
                 // The fourth vertex component carries the particle size for the point-size
                 // program.
                 Gl.glVertex4f(particle.Position.x, particle.Position.y,
                               particle.Position.z, particle.Size);
-                // Each particle's fixed random value goes to the shader through the texcoord.
-                Gl.glTexCoord1f(particle.Rand);
             }
             Gl.glEnd();
 
@@ -292,9 +291,9 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
                 if (particle.TimeToLive < deltaTime)
                 {
                     freeParticles.Push(particle);
-                    // Removing while iterating forward makes the next particle slide into slot i
-                    // and skip this frame's update.
+                    // The next particle slides into slot i, so i steps back to update it this frame.
                     activeParticles.Remove(particle);
+                    i--;
                 }
                 else
                 {
