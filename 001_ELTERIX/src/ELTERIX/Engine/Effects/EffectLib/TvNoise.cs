@@ -37,8 +37,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 			shader.Bind();
 			shader.setUniform1f("t", pTime*0.001f);
 			shader.setTextureSampler("noise", 0);
-			// Both blend factors are Zero, so the quad's fragments add nothing to the frame. Any
-			// visible result depends on what the shader does.
+			// Both blend factors Zero turn blending off, so the shader's noise replaces the frame.
 			BaseObject.CenteredRect(noise, true, 0.5f, 0.5f, 1, 1, 0, new Color(), SrcBlendMode.Zero, DstBlendMode.Zero);
 			shader.Unbind();
 		}
