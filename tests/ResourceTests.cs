@@ -18,7 +18,7 @@ namespace ELTERIX.Tests
         private static string MakeDataFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "elterix-" + Guid.NewGuid().ToString("N"));
-            string image = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../001_ELTERIX/data/textures/particle.png");
+            string image = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../ELTERIX/data/textures/particle.png");
             Directory.CreateDirectory(Path.Combine(dir, "t"));
             File.Copy(image, Path.Combine(dir, "t/a.png"));
             File.Copy(image, Path.Combine(dir, "t/line.1dtexture"));
