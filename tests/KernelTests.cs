@@ -80,9 +80,9 @@ namespace ELTERIX.Tests
             timer.Length = 100;
             timer.Start();
             Thread.Sleep(150);
-            Assert.True(timer.Seconds >= 150);
+            Assert.True(timer.Milliseconds >= 150);
             timer.Loop = true;
-            Assert.True(timer.Seconds < 100);
+            Assert.True(timer.Milliseconds < 100);
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace ELTERIX.Tests
                     Resource resource = resources.Get(path);
                     Assert.True(resource.IsLoaded, path);
                     Assert.Same(resource, resources.Get(path));
-                    Assert.True(resources.IsExit(path));
+                    Assert.True(resources.Exists(path));
                 }
                 Assert.IsAssignableFrom<Texture1d>(resources.Get("t/line.1dtexture"));
                 Assert.IsAssignableFrom<TextureCubeMap>(resources.Get("t/sky.cubemap"));

@@ -21,7 +21,7 @@ namespace ELTERIX.Engine.Core
             get { return loop; }
             set { loop = value; }
         }
-        public int Seconds
+        public int Milliseconds
         {
             get
             {

@@ -162,7 +162,7 @@ namespace ELTERIX.Engine.Effects
             {
                 // Start is inclusive and End exclusive, so back-to-back effects never overlap by a
                 // frame.
-                if (effect.Start <= timer.Seconds && timer.Seconds < effect.End && effect.Enabled)
+                if (effect.Start <= timer.Milliseconds && timer.Milliseconds < effect.End && effect.Enabled)
                 {
                     renderList.Add(effect);
                 }
@@ -178,7 +178,7 @@ namespace ELTERIX.Engine.Effects
             foreach (Effect effect in renderList)
             {
                 // Effects get time relative to their own start.
-                effect.Render(timer.Seconds - effect.Start);
+                effect.Render(timer.Milliseconds - effect.Start);
             }
 
             return renderList.Count;

@@ -88,7 +88,7 @@ namespace ELTERIX.Engine.Resources
          this.resourceList[pPath].Load();
          return this.resourceList[pPath];
       }
-      public bool IsExit(string pPath)
+      public bool Exists(string pPath)
       {
          if (!this.resourceList.ContainsKey(pPath))
             return false;

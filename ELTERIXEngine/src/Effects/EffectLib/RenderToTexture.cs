@@ -41,7 +41,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
         public override void Load()
         {
             // Reuses an existing texture at this path so several effects can share one target.
-            if (Kernel.ResourceManager.IsExit(texturePath))
+            if (Kernel.ResourceManager.Exists(texturePath))
             {
                 texture = (Texture2d) Kernel.ResourceManager.Get(texturePath);
             }
