@@ -114,7 +114,7 @@ namespace ELTERIX.Tests
 
                 Light sun = new Light("sun");
                 sun.Type = Light.LightType.Directional;
-                sun.Position.Constans = new Vector3(10, 10, 10);
+                sun.Position.Constant = new Vector3(10, 10, 10);
                 sun.Update(0);
                 Gl.glMatrixMode(Gl.GL_MODELVIEW);
                 Gl.glPushMatrix();

@@ -28,7 +28,7 @@ namespace ELTERIX.Tests
         {
             Spline3 c = new Spline3(1, 2, 3);
             Assert.Equal(2f, c.Evaluate(7).Y);
-            c.Constans = new Vector3(4, 5, 6);
+            c.Constant = new Vector3(4, 5, 6);
             Assert.Equal(6f, c.Evaluate(7).Z);
             c.AddKey(0, new Vector3(0, 0, 0));
             c.AddKey(10, new Vector3(10, 20, 30), new Vector3(), new Vector3());

@@ -174,7 +174,7 @@ namespace ELTERIX.Engine.Core
         /// <summary>
         /// Starts the Kernel
         /// </summary>
-        public static void StartUp(string cliendAssemblyName)
+        public static void StartUp(string clientAssemblyName)
         {
             startUpTime = DateTime.Now;
 
@@ -196,13 +196,13 @@ namespace ELTERIX.Engine.Core
             Il.ilInit();
 
             // Load host assembly
-            Assembly ass = Assembly.LoadFrom(cliendAssemblyName);
+            Assembly ass = Assembly.LoadFrom(clientAssemblyName);
             // The client assembly must contain a type named exactly Demo.Loader that implements
             // ILoader. Otherwise the cast or the calls below fail.
             ILoader loader = (ILoader)ass.CreateInstance("Demo.Loader");
 
             // Read resource directories
-            Kernel.Logger.Write(new Kernel(), Logger.LogLevel.INFO, "Loading '" + loader.GetName() + "' (" + cliendAssemblyName + ")...");
+            Kernel.Logger.Write(new Kernel(), Logger.LogLevel.INFO, "Loading '" + loader.GetName() + "' (" + clientAssemblyName + ")...");
             // Search paths must be set before the config read, because engine.cfg is loaded
             // through the VFS.
             foreach (string directory in loader.GetResourceDirectories())

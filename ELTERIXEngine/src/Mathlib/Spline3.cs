@@ -12,7 +12,7 @@ namespace ELTERIX.Engine.Mathlib
         /// <summary>
         /// The value of each axis while it has no keys.
         /// </summary>
-        public Vector3 Constans
+        public Vector3 Constant
         {
             set
             {
@@ -27,7 +27,7 @@ namespace ELTERIX.Engine.Mathlib
         }
         public Spline3(float pX, float pY, float pZ)
         {
-            Constans = new Vector3(pX, pY, pZ);
+            Constant = new Vector3(pX, pY, pZ);
         }
         public void AddKey(float pTime, Vector3 pValue, Vector3 pInTangent, Vector3 pOutTangent)
         {

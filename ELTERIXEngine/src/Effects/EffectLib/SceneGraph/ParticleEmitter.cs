@@ -192,8 +192,8 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
             // Elapsed time is scaled by 0.01, so with a pTime step of 100 the particles advance by
             // 1 unit.
             float deltaTime = (t - lastTime) * 0.01f;
-            UpdateFreePartice(deltaTime);
-            UpdateActivePartice(deltaTime);
+            UpdateFreeParticles(deltaTime);
+            UpdateActiveParticles(deltaTime);
             lastTime = t;
             UpdateChildren(t);
         }
@@ -280,7 +280,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         {
             return MathUtil.RangeRandom(minTTL, maxTTL);
         }
-        protected void UpdateActivePartice(float deltaTime)
+        protected void UpdateActiveParticles(float deltaTime)
         {
             for (int i = 0; i < activeParticles.Count; i++)
             {
@@ -307,7 +307,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
                 }
             }
         }
-        public void UpdateFreePartice(float deltaTime)
+        public void UpdateFreeParticles(float deltaTime)
         {
             // Fractions are truncated, so at rate 10 a step below 0.1 emits nothing; emission also
             // stops when the pool is empty.

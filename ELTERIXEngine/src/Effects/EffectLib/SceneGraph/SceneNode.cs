@@ -66,7 +66,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         protected string name = "";
         protected Scene parentScene;
         protected SceneNode parent;
-        protected List<SceneNode> childs = new List<SceneNode>();
+        protected List<SceneNode> children = new List<SceneNode>();
         protected Matrix4 localMatrix = new Matrix4();
         protected Matrix4 worldMatrix = new Matrix4();
         protected bool isVisible = true;
@@ -85,7 +85,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         {
             if (name == pName)
                 return this;
-            foreach (SceneNode node in childs)
+            foreach (SceneNode node in children)
             {
                 SceneNode res = node.FindNode(pName);
                 if (res != null)
@@ -101,7 +101,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         {
             if (parentScene.Equals(pChild.parentScene))
             {
-                childs.Add(pChild);
+                children.Add(pChild);
                 pChild.Parent = this;
             }
         }
@@ -132,7 +132,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         }
         public void UpdateChildren(float pTime)
         {
-            foreach (SceneNode node in childs)
+            foreach (SceneNode node in children)
                 node.Update(pTime);
         }
     }

@@ -36,7 +36,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 				// all of them.
 				SceneHelper root =  this.CreateHelper("root");
 				// default size of model, if i made it usable in first place
-				root.Scale.Constans = new Vector3(0.1f, 0.1f, 0.1f);
+				root.Scale.Constant = new Vector3(0.1f, 0.1f, 0.1f);
 				SetRootNode(root);
 				
 				// setup camera - just one, no animation etc...
@@ -48,13 +48,13 @@ namespace ELTERIX.Engine.Effects.EffectLib
 				Light light = this.CreateLight("light1");
 				light.Type = Light.LightType.SpotLight;
 				light.Diffuse = Color.White;
-				light.Position.Constans = new Vector3(10f, 10f, 10f);
+				light.Position.Constant = new Vector3(10f, 10f, 10f);
 				// The light hangs under root, so its position is scaled along with the rest of the
 				// scene.
 				this.FindNode("root").AddChild(light);
 
 				SceneObject abstr = this.CreateObject("abstract");
-				abstr.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+				abstr.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
 				
 				Spline scale_x = abstr.Scale.X;
 				Spline scale_y = abstr.Scale.Y;
@@ -89,7 +89,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 				this.FindNode("root").AddChild(abstr);
 
 				SceneObject kocka = this.CreateObject("kocka");
-				kocka.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+				kocka.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
 				kocka.Position.AddKey(0,new Vector3(0,  0, -5), new Vector3(), new Vector3());
 				// Flat keys on Y only, spinning the cube the opposite way to the model.
 				kocka.Rotation.Y.AddFlatKey(0, 0);
@@ -109,7 +109,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 				this.FindNode("root").AddChild(kocka);
 
 				emitterNode = this.CreateMeshEmitter("emitter01", 200);
-				emitterNode.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+				emitterNode.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
 				emitterNode.Position.AddKey(0, new Vector3(0, 0, -5), new Vector3(), new Vector3());
 				emitterNode.Rotation.Y.AddFlatKey(0, 0);
 				// The emitter reaches -1000 at 19 s, faster than the cube's 30 s, so the two drift

@@ -21,7 +21,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             SceneHelper root = this.CreateHelper("root");
             // Every child inherits this 0.1 scale, so the object and light offsets below are in
             // unscaled units.
-            root.Scale.Constans = new Vector3(0.1f, 0.1f, 0.1f);
+            root.Scale.Constant = new Vector3(0.1f, 0.1f, 0.1f);
 
             this.SetRootNode(root);
 
@@ -35,7 +35,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             light.Type = Light.LightType.Point;
             light.Diffuse = Color.White;
 
-            light.Position.Constans = new Vector3(0f, 0f, 10f);
+            light.Position.Constant = new Vector3(0f, 0f, 10f);
 
             // Nodes are looked up by the name given to CreateHelper, so renaming "root" breaks
             // this lookup.
@@ -43,7 +43,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // create object node
             SceneObject pollen = this.CreateObject("pollen");
-            pollen.Scale.Constans = new Vector3(1.53f, 1.53f, 1.53f);
+            pollen.Scale.Constant = new Vector3(1.53f, 1.53f, 1.53f);
   
             // One ModifierFFT instance is shared by all three axes, so the scale stays uniform
             // while it pulses.

@@ -42,7 +42,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 			SceneHelper root = CreateHelper("root");
 			// The root scale of 0.1 shrinks every child, so the -50 to -770 positions below become
 			// -5 to -77 world units.
-			root.Scale.Constans = new Vector3(0.1f, 0.1f, 0.1f);
+			root.Scale.Constant = new Vector3(0.1f, 0.1f, 0.1f);
 			SetRootNode(root);
 
 			// Setup Camera
@@ -66,7 +66,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 
 			l.Type = Light.LightType.Point;
 			l.Diffuse = Color.White;
-			l.Position.Constans = new Vector3(0, 0, 10);
+			l.Position.Constant = new Vector3(0, 0, 10);
 
 			FindNode("root").AddChild(l);
 

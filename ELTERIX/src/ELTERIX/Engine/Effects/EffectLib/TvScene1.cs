@@ -28,7 +28,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             SceneHelper root = CreateHelper("root");
 			// Every child inherits this tenth scale, so the 0.53 tv scale ends up at 0.053 in
 			// world units and the -5 offsets at -0.5.
-			root.Scale.Constans = new Vector3(0.1f, 0.1f, 0.1f);
+			root.Scale.Constant = new Vector3(0.1f, 0.1f, 0.1f);
 			SetRootNode(root);
 			
 			Camera cam = CreateCamera("thefuckingblackmetalcamera");
@@ -46,12 +46,12 @@ namespace ELTERIX.Engine.Effects.EffectLib
             l.Specular = new Color(0.6F, 0.6F, 0.6F, 0.6F);
             // For a directional light this position gives a direction, shining evenly from the
             // (1,1,1) diagonal.
-            l.Position.Constans = new Vector3(10F, 10, 10);
+            l.Position.Constant = new Vector3(10F, 10, 10);
             
             FindNode("root").AddChild(l);
 
             SceneObject so = CreateObject("tv");
-            so.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            so.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
             // The tv, the alja mesh and the screen share scale and position so their separate
             // meshes line up as one model.
             so.Position.AddKey(0f, new Vector3(0, 0f, -5f), new Vector3(), new Vector3());
@@ -70,7 +70,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             // Relief mapping reads a second texture, so the normal map is added after the diffuse
             // map; texture order is the slot order.
             so = CreateObject("alja");
-            so.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            so.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
             so.Position.AddKey(0f, new Vector3(0, 0f, -5f), new Vector3(), new Vector3());
             so.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/alja.obj");
             so.Mesh.DrawNormals = false;			
@@ -86,7 +86,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             FindNode("root").AddChild(so);
             
             so = CreateObject("screen");
-            so.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            so.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
             so.Position.AddKey(0f, new Vector3(0f, 0, -5f), new Vector3(), new Vector3());
             so.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/screen.obj");
             so.Mesh.DrawNormals = false;
@@ -103,7 +103,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             FindNode("root").AddChild(so);
             
             so = CreateObject("ring1");
-            so.Scale.Constans = new Vector3(0.7f, 0.7f, 0.7f);
+            so.Scale.Constant = new Vector3(0.7f, 0.7f, 0.7f);
             so.Position.AddKey(0f, new Vector3(0, 0f, -5f), new Vector3(), new Vector3());
             so.Rotation.AddKey(0f, new Vector3(0, 0, 0f), new Vector3(), new Vector3());
             // 1000 degrees around one axis over 19000 ms, about 53 degrees a second; each ring
@@ -120,7 +120,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             FindNode("root").AddChild(so);
             
             so = CreateObject("ring2");
-            so.Scale.Constans = new Vector3(0.8f, 0.8f, 0.8f);
+            so.Scale.Constant = new Vector3(0.8f, 0.8f, 0.8f);
             so.Position.AddKey(0f, new Vector3(0, 0, -5f), new Vector3(), new Vector3());
             so.Rotation.AddKey(0f, new Vector3(0, 0, 0f), new Vector3(), new Vector3());
             so.Rotation.AddKey(19000f, new Vector3(1000f, 0f, 0f), new Vector3(), new Vector3());
@@ -134,7 +134,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             FindNode("root").AddChild(so);
             
             so = CreateObject("ring3");
-            so.Scale.Constans = new Vector3(0.9f, 0.9f, 0.9f);
+            so.Scale.Constant = new Vector3(0.9f, 0.9f, 0.9f);
             so.Position.AddKey(0f, new Vector3(0, 0, -5f), new Vector3(), new Vector3());
             so.Rotation.AddKey(0f, new Vector3(0, 0, 0f), new Vector3(), new Vector3());
             so.Rotation.AddKey(19000f, new Vector3(0, 1000f, 0f), new Vector3(), new Vector3());
@@ -151,7 +151,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 			// count can reach 500 if those are particles per second, so the 300 limit is what
 			// holds it.
 			emitterNode = CreateSphereEmitter("emitter01", 300);
-			emitterNode.Scale.Constans = new Vector3(3.53f, 3.53f, 3.53f);
+			emitterNode.Scale.Constant = new Vector3(3.53f, 3.53f, 3.53f);
             emitterNode.Position.AddKey(0, new Vector3(0, 0f, -5f), new Vector3(), new Vector3());
 			emitterNode.EmissionRate = 50;
 			emitterNode.TimeToLive = 10;

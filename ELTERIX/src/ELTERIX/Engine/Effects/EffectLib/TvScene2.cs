@@ -22,7 +22,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             Kernel.ShaderManager.Define("MaxLights", 1);
 
             SceneHelper root = this.CreateHelper("root");
-            root.Scale.Constans = new Vector3(0.1f, 0.1f, 0.1f);
+            root.Scale.Constant = new Vector3(0.1f, 0.1f, 0.1f);
 
             this.SetRootNode(root);
 
@@ -44,14 +44,14 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             light.Diffuse = Color.White;
             light.Specular = new Color(0.6f, 0.6f, 0.6f, 0.6f);
 
-            light.Position.Constans = new Vector3(10f, 10f, 10f);
+            light.Position.Constant = new Vector3(10f, 10f, 10f);
             this.FindNode("root").AddChild(light);
 
             // create object node
             SceneObject tv = this.CreateObject("tv");
             // The tv, figure and screen share scale 0.53 and position (0,0,-5) so their meshes
             // line up; change them together.
-            tv.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            tv.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
             tv.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
 
             tv.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/tv.obj");
@@ -74,7 +74,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // create object node
             SceneObject figure = this.CreateObject("figure");
-            figure.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            figure.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
             figure.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
 
             figure.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/figure.obj");
@@ -97,7 +97,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // create object node
             SceneObject tvscreen = this.CreateObject("screen");
-            tvscreen.Scale.Constans = new Vector3(0.53f, 0.53f, 0.53f);
+            tvscreen.Scale.Constant = new Vector3(0.53f, 0.53f, 0.53f);
             tvscreen.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
 
             tvscreen.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/screen.obj");
@@ -124,7 +124,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             SceneObject ring1 = this.CreateObject("ring1");
             // Ring scales of 0.7, 0.8 and 0.9 keep the rings nested without overlapping, all
             // centred on the same point.
-            ring1.Scale.Constans = new Vector3(0.7f, 0.7f, 0.7f);
+            ring1.Scale.Constant = new Vector3(0.7f, 0.7f, 0.7f);
             ring1.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
 
             ring1.Rotation.AddKey(0f, new Vector3(0f, 0f, 0f));
@@ -147,7 +147,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // create object node
             SceneObject ring2 = this.CreateObject("ring2");
-            ring2.Scale.Constans = new Vector3(0.8f, 0.8f, 0.8f);
+            ring2.Scale.Constant = new Vector3(0.8f, 0.8f, 0.8f);
             ring2.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
 
             ring2.Rotation.AddKey(0f, new Vector3(0f, 0f, 0f));
@@ -168,7 +168,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // create object node
             SceneObject ring3 = this.CreateObject("ring3");
-            ring3.Scale.Constans = new Vector3(0.9f, 0.9f, 0.9f);
+            ring3.Scale.Constant = new Vector3(0.9f, 0.9f, 0.9f);
             ring3.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
 
 
@@ -193,7 +193,7 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             emitterNode = this.CreateSphereEmitter("emitter01", 300);
             // Scale 3.53 is multiplied by the root's 0.1, so the emitter sphere is much larger
             // than the rings.
-            emitterNode.Scale.Constans = new Vector3(3.53f, 3.53f, 3.53f);
+            emitterNode.Scale.Constant = new Vector3(3.53f, 3.53f, 3.53f);
             emitterNode.Position.AddKey(0f, new Vector3(0f, 0f, -5f));
 
             emitterNode.EmissionRate = 50.0f;
