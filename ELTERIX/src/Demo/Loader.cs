@@ -44,9 +44,9 @@ namespace Demo
 			rtt.InstantRender = false;
 			Kernel.EffectManager.AddEffect(rtt, 3, 0, 13665);
 
-			ScreenPlasma asd = new ScreenPlasma();
-			asd.TexturePath = "virtual/textures/scene2";
-			Kernel.EffectManager.AddEffect(asd, 4, 0, 13665);
+			ScreenPlasma plasma = new ScreenPlasma();
+			plasma.TexturePath = "virtual/textures/scene2";
+			Kernel.EffectManager.AddEffect(plasma, 4, 0, 13665);
 
 			rtt = new RenderToTexture();
 			rtt.TexturePath = "virtual/textures/scene1";

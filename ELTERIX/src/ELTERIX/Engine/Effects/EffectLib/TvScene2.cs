@@ -82,14 +82,14 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
 
 
-            Material material6 = this.CreateMaterial();
-            material6.Specular = new Color(0.0f, 0.0f, 0.0f, 1.0f);
-            material6.Ambient = new Color(0.08f, 0.08f, 0.08f, 1.0f);
-            material6.Shininess = 20.0f;
-            material6.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/figure_diffuse.png"));
-            material6.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/figure_normal.png"));
-            material6.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/relief_mapping.shader");
-            figure.Material = material6;
+            Material figureMaterial = this.CreateMaterial();
+            figureMaterial.Specular = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+            figureMaterial.Ambient = new Color(0.08f, 0.08f, 0.08f, 1.0f);
+            figureMaterial.Shininess = 20.0f;
+            figureMaterial.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/figure_diffuse.png"));
+            figureMaterial.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/figure_normal.png"));
+            figureMaterial.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/relief_mapping.shader");
+            figure.Material = figureMaterial;
 
 
             this.FindNode("root").AddChild(figure);
@@ -105,14 +105,14 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
 
 
-            Material material2 = this.CreateMaterial();
-            material2.Specular = new Color(0.0f, 0.0f, 0.0f, 1.0f);
-            material2.Ambient = new Color(0.08f, 0.08f, 0.08f, 1.0f);
-            material2.Shininess = 20.0f;
+            Material screenMaterial = this.CreateMaterial();
+            screenMaterial.Specular = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+            screenMaterial.Ambient = new Color(0.08f, 0.08f, 0.08f, 1.0f);
+            screenMaterial.Shininess = 20.0f;
             // This texture comes from a "virtual/" resource path rather than an image file.
-            material2.Textures.Add((Texture)Kernel.ResourceManager.Get("virtual/textures/scene1"));
-            material2.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/texture_mapping.shader");
-            tvscreen.Material = material2;
+            screenMaterial.Textures.Add((Texture)Kernel.ResourceManager.Get("virtual/textures/scene1"));
+            screenMaterial.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/texture_mapping.shader");
+            tvscreen.Material = screenMaterial;
 
 
             this.FindNode("root").AddChild(tvscreen);
@@ -136,11 +136,11 @@ namespace ELTERIX.Engine.Effects.EffectLib {
             // All three rings load the same mesh path, but each gets its own material instance.
             ring1.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/ring.obj");
         
-            Material material3 = this.CreateMaterial();
-            material3.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
-            material3.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
-            material3.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
-            ring1.Material = material3;
+            Material ring1Material = this.CreateMaterial();
+            ring1Material.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
+            ring1Material.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
+            ring1Material.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
+            ring1.Material = ring1Material;
             
 
             this.FindNode("root").AddChild(ring1);
@@ -156,11 +156,11 @@ namespace ELTERIX.Engine.Effects.EffectLib {
           
             ring2.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/ring.obj");
 
-            Material material4 = this.CreateMaterial();
-            material4.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
-            material4.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
-            material4.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
-            ring2.Material = material4;
+            Material ring2Material = this.CreateMaterial();
+            ring2Material.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
+            ring2Material.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
+            ring2Material.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
+            ring2.Material = ring2Material;
 
 
             this.FindNode("root").AddChild(ring2);
@@ -178,11 +178,11 @@ namespace ELTERIX.Engine.Effects.EffectLib {
   
             ring3.Mesh = (Mesh)Kernel.ResourceManager.Get("meshes/ring.obj");
 
-            Material material5 = this.CreateMaterial();
-            material5.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
-            material5.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
-            material5.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
-            ring3.Material = material5;
+            Material ring3Material = this.CreateMaterial();
+            ring3Material.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_diffuse.png"));
+            ring3Material.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/ring_normal.png"));
+            ring3Material.Shader = (Shader)Kernel.ResourceManager.Get("shaders/deferred/normal_mapping.shader");
+            ring3.Material = ring3Material;
 
 
             this.FindNode("root").AddChild(ring3);
@@ -215,14 +215,14 @@ namespace ELTERIX.Engine.Effects.EffectLib {
 
             // Standard alpha blending: each particle's alpha weights it over what is already
             // drawn.
-            Material material1 = this.CreateMaterial();
-            material1.BlendSrcMode = SrcBlendMode.SrcAlpha;
-            material1.BlendDstMode = DstBlendMode.OneMinusSrcAlpha;
-            material1.ZBuffer = true;
-            material1.ZWrite = true;
-            material1.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/particle.png"));
-            material1.Shader = (Shader)Kernel.ResourceManager.Get("shaders/simple_particle.shader");
-            emitterNode.Material = material1;
+            Material particleMaterial = this.CreateMaterial();
+            particleMaterial.BlendSrcMode = SrcBlendMode.SrcAlpha;
+            particleMaterial.BlendDstMode = DstBlendMode.OneMinusSrcAlpha;
+            particleMaterial.ZBuffer = true;
+            particleMaterial.ZWrite = true;
+            particleMaterial.Textures.Add((Texture)Kernel.ResourceManager.Get("textures/particle.png"));
+            particleMaterial.Shader = (Shader)Kernel.ResourceManager.Get("shaders/simple_particle.shader");
+            emitterNode.Material = particleMaterial;
            
 
             this.FindNode("root").AddChild(emitterNode); 
