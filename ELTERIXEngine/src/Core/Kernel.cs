@@ -166,10 +166,8 @@ namespace ELTERIX.Engine.Core
         /// </summary>
         private static string getRunDuration()
         {
-            DateTime now = DateTime.Now;
-            TimeSpan ts = now.Subtract(startUpTime);
-            String output = String.Format("{0:D2}:{1:D2}:{2:D2}", ts.Hours, ts.Minutes, ts.Seconds);
-            return output;
+            TimeSpan ts = DateTime.Now.Subtract(startUpTime);
+            return String.Format("{0:D2}:{1:D2}:{2:D2}", ts.Hours, ts.Minutes, ts.Seconds);
         }
         /// <summary>
         /// Starts the Kernel

@@ -122,7 +122,7 @@ namespace ELTERIX.Engine.Graphics
             {
                 a[i] = Gl.GL_COLOR_ATTACHMENT0_EXT + i;
             }
-            Tao.OpenGl.Gl.glDrawBuffersARB(num + 1, a);
+            Gl.glDrawBuffersARB(num + 1, a);
             CheckFramebufferStatus();
             this.Unbind();
         }
@@ -165,7 +165,7 @@ namespace ELTERIX.Engine.Graphics
         public static void CheckFramebufferStatus()
         {
             // check FBO status
-            int status = (int)Gl.glCheckFramebufferStatusEXT(Gl.GL_FRAMEBUFFER_EXT);
+            int status = Gl.glCheckFramebufferStatusEXT(Gl.GL_FRAMEBUFFER_EXT);
             switch (status)
             {
                 case Gl.GL_FRAMEBUFFER_COMPLETE_EXT:

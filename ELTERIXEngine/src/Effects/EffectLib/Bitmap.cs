@@ -48,7 +48,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 
         public override void Render(int pTime)
         {
-            BaseObject.CenteredRect((Texture)(object)Kernel.ResourceManager.Get
+            BaseObject.CenteredRect((Texture)Kernel.ResourceManager.Get
                             (texturePath),
                             false, 0.5f, 0.5f, 1, 1, 0,
                             overrideColor, srcBlend, dstBlend);

@@ -28,7 +28,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
         {
             // Loads the texture early so the first Render does not pay the load cost.
             Kernel.ResourceManager.Get(texturePath);
-            shader = (Shader)(object)Kernel.ResourceManager.Get
+            shader = (Shader)Kernel.ResourceManager.Get
                             ("shaders/pp_motionblur.shader");
             accum = new FBO(new Texture2d(), null);
             previous = new FBO(new Texture2d(), null);
@@ -56,7 +56,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             previous.ColorMap[0].Bind(1);
             shader.setTextureSampler("colorMap", 0);
             shader.setTextureSampler("accumMap", 1);
-            BaseObject.CenteredRect((Texture)(object)Kernel.ResourceManager.Get
+            BaseObject.CenteredRect((Texture)Kernel.ResourceManager.Get
                             (texturePath),
                             true, 0.5f, 0.5f, 1, 1, 0,
                             new Color(), SrcBlendMode.Zero,

@@ -39,12 +39,12 @@ namespace ELTERIX.Engine.Effects.EffectLib
         {
             shader.Bind();
             // pTime is in milliseconds, so the shader's t is in seconds, e.g. 2500 becomes 2.5.
-            shader.setUniform1f("t", (float)pTime * 0.001f);
+            shader.setUniform1f("t", pTime * 0.001f);
             ((Texture)Kernel.ResourceManager.Get(noisePath)).Bind(1);
             // colorMap samples unit 0, which CenteredRect binds, and noise samples unit 1.
             shader.setTextureSampler("colorMap", 0);
             shader.setTextureSampler("noise", 1);
-            BaseObject.CenteredRect((Texture)ELTERIX.Engine.Core.Kernel.ResourceManager.Get(texturePath), true, 0.5f, 0.5f, 1.0f, 1.0f, 0, new Color(), SrcBlendMode.Zero, DstBlendMode.Zero);
+            BaseObject.CenteredRect((Texture)Kernel.ResourceManager.Get(texturePath), true, 0.5f, 0.5f, 1.0f, 1.0f, 0, new Color(), SrcBlendMode.Zero, DstBlendMode.Zero);
             ((Texture)Kernel.ResourceManager.Get(noisePath)).Unbind();
             shader.Unbind();
             ((Texture)Kernel.ResourceManager.Get(noisePath)).Unbind(1);

@@ -276,7 +276,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
             deferredShaderDirectional.setTextureSampler("colorMap", 2);
             deferredShaderDirectional.setTextureSampler("specularMap", 3);
 
-            deferredShaderDirectional.setUniform1i("fogType", (int)FogType);
+            deferredShaderDirectional.setUniform1i("fogType", FogType);
             deferredShaderDirectional.setUniform1f("lightNum", lightList.Count);
 
             // Calculate planes for linear depth extraction
@@ -317,7 +317,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
             deferredShaderPoint.setTextureSampler("colorMap", 2);
             deferredShaderPoint.setTextureSampler("specularMap", 3);
 
-            deferredShaderPoint.setUniform1i("fogType", (int)FogType);
+            deferredShaderPoint.setUniform1i("fogType", FogType);
             deferredShaderPoint.setUniform1f("lightNum", lightList.Count);
 
             // Calculate planes for linear depth extraction
@@ -367,7 +367,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
             deferredShaderSpot.setTextureSampler("specularMap", 3);
             deferredShaderSpot.setTextureSampler("shadowMap", 4);
 
-            deferredShaderSpot.setUniform1i("fogType", (int)FogType);
+            deferredShaderSpot.setUniform1i("fogType", FogType);
             deferredShaderSpot.setUniform1f("lightNum", lightList.Count);
             // Calculate planes for linear depth extraction
             deferredShaderSpot.setUniform2f("planes", -ActiveCamera.ZFar / (ActiveCamera.ZFar - ActiveCamera.ZNear),

@@ -86,9 +86,8 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
         {
             // The position is the origin with w = 1, making it a positional light placed by the
             // world matrix applied before it; a directional light replaces it below.
-            float[] tmp = { 0f, 0f, 0f, 1.0f };
+            float[] dir = { 0f, 0f, 0f, 1.0f };
             int light;
-            float[] dir = tmp;
             // id selects GL_LIGHT0 + id; OpenGL guarantees at least eight lights.
             light = Gl.GL_LIGHT0 + id;
 
@@ -116,8 +115,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
 
             if (type == LightType.SpotLight)
             {
-                // The direction is written into dir, which shares its array with tmp, after the
-                // position call has already used it.
+                // The direction is written into dir after the position call has already used it.
                 lightDirection.Data(dir);
                 dir[3] = 1;
                 Gl.glLightfv(light, Gl.GL_SPOT_DIRECTION, dir);

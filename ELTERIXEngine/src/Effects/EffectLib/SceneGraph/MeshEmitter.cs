@@ -36,8 +36,7 @@ namespace ELTERIX.Engine.Effects.EffectLib.SceneGraph
 			}
 			float r3 = 1.0f - r1 - r2;
 
-			Vector3 v3Random = r1 * v1 + r2 * v2 + r3 * v3;
-			dest = v3Random * localMatrix;
+			dest = (r1 * v1 + r2 * v2 + r3 * v3) * localMatrix;
 		}
 
 		[System.ComponentModel.Browsable(false)]

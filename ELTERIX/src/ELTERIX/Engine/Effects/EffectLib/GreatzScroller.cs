@@ -4,7 +4,7 @@
 *	CREATED: 7.12.2012
 */
 
-
+using System;
 using ELTERIX.Engine.Core;
 using ELTERIX.Engine.Effects;
 using ELTERIX.Engine.Graphics;
@@ -43,7 +43,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 				shader.setUniform1i("coord", (int)((float)pTime / (float)(End - Start) * 31) + 1);
 				// abs(sin(progress * 31 * pi)) reaches zero 31 times, once at each entry boundary,
 				// so each entry fades in and out within its own slot.
-				BaseObject.CenteredRect(texture, true, 0.5f, 0.5f, 1.0f, 0.128f, 0, new Color(1,1,1,MathUtil.Abs(MathUtil.Sin(PercentComplete(pTime)*31*3.1415927f))), SrcBlendMode.SrcAlpha, DstBlendMode.OneMinusSrcAlpha);
+				BaseObject.CenteredRect(texture, true, 0.5f, 0.5f, 1.0f, 0.128f, 0, new Color(1,1,1,MathUtil.Abs(MathUtil.Sin(PercentComplete(pTime)*31*(float)Math.PI))), SrcBlendMode.SrcAlpha, DstBlendMode.OneMinusSrcAlpha);
 			shader.Unbind();
 		}
    }

@@ -64,7 +64,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 			shader.Bind();
 			shader.setUniform1i("coord", coord);
 			shader.setUniform1f("t", pTime*0.001f);
-			BaseObject.CenteredRect((Texture)texture, true, 0.5f, 0.5f, 0.7f, 0.14f, 0, new Color(1, 1, 1, alpha.Evaluate(pTime)), SrcBlendMode.SrcAlpha, DstBlendMode.OneMinusSrcAlpha);
+			BaseObject.CenteredRect(texture, true, 0.5f, 0.5f, 0.7f, 0.14f, 0, new Color(1, 1, 1, alpha.Evaluate(pTime)), SrcBlendMode.SrcAlpha, DstBlendMode.OneMinusSrcAlpha);
 			shader.Unbind();
 		}
 

@@ -116,7 +116,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
             Gl.glLoadIdentity();                // Reset The Projection Matrix
             // Bottom and top are swapped, putting y at 0 on top, which is why v1 at y=1 gets the
             // bottom ray ray3.
-            Tao.OpenGl.Glu.gluOrtho2D(0.0, 1.0, 1.0, 0.0f);
+            Glu.gluOrtho2D(0.0, 1.0, 1.0, 0.0f);
             Gl.glMatrixMode(Gl.GL_MODELVIEW);
             Gl.glPushMatrix();
             Gl.glLoadIdentity();                // Reset The Modelview Matrix
@@ -164,7 +164,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
                 tmetaballs[i+3] = metaballs[i+3];
             }
 
-            float bass = fft.Evaluate((float)pTime);
+            float bass = fft.Evaluate(pTime);
 
            
             texture.Bind(0);
