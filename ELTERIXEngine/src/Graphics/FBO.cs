@@ -73,7 +73,7 @@ namespace ELTERIX.Engine.Graphics
                 // the caller.
                 this.depthMap.CreateDepth(pSize, pSize);
 
-                // Atatch the depth buffer
+                // Attach the depth buffer
                 Gl.glFramebufferTexture2DEXT(Gl.GL_FRAMEBUFFER_EXT, Gl.GL_DEPTH_ATTACHMENT_EXT, Gl.GL_TEXTURE_2D, depthMap.ID, 0);
             }
 
@@ -89,7 +89,7 @@ namespace ELTERIX.Engine.Graphics
                 // Add a texture to this FBO
                 colorMaps[0].Create(pSize, pSize);
 
-                // Atatch the color buffer
+                // Attach the color buffer
                 Gl.glFramebufferTexture2DEXT(Gl.GL_FRAMEBUFFER_EXT, Gl.GL_COLOR_ATTACHMENT0_EXT, Gl.GL_TEXTURE_2D, colorMaps[0].ID, 0);
             }
 

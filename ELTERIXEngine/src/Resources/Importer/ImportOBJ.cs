@@ -20,7 +20,7 @@ namespace ELTERIX.Engine.Resources.Importer
         public ImportOBJ() { }
 
         /// <summary>
-        /// Loads this object by it's path and builds everything that is needed 
+        /// Loads this object by its path and builds everything that is needed 
         /// </summary>
         public override void Load()
         {

@@ -29,7 +29,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
 				// Base setup has to run before any helper, camera or node is created here.
 				base.Load();
 
-				// hack for phong shadding, if this is not defined, deferred pixel shader fails
+				// hack for phong shading, if this is not defined, deferred pixel shader fails
 				Kernel.ShaderManager.Define("MaxLights", 1);
 
 				// Every node below is added as a child of this root, so the 0.1 scale applies to

@@ -142,7 +142,7 @@ namespace ELTERIX.Engine.Effects.EffectLib
                 Gl.glVertex2f(v4.x, v4.y);
 
             Gl.glEnd();
-            // Restore Old Projection && Modelview Matricies
+            // Restore Old Projection && Modelview Matrices
             Gl.glMatrixMode(Gl.GL_PROJECTION);                      // Select Projection
             Gl.glPopMatrix();                       // Pop The Matrix
             Gl.glMatrixMode(Gl.GL_MODELVIEW);                       // Select Modelview
